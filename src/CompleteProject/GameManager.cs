@@ -202,8 +202,7 @@ namespace CompleteProject
         }
 
         /// <summary>
-        /// Fills the game-over texts and shows the failed canvas; the high score is only compared
-        /// here, not stored.
+        /// Fills the game-over texts, stores a new high score and shows the failed canvas.
         /// </summary>
         private void GameOver()
         {
@@ -245,6 +244,7 @@ namespace CompleteProject
             if (allGameArrays.scoreManager.GetScore() > allGameArrays.scoreManager.GetHighScore())
             {
                 gameOverHighest.text = "New Highest!";
+                allGameArrays.scoreManager.SetHighScore(allGameArrays.scoreManager.GetScore());
             }
             else
             {

@@ -86,6 +86,7 @@ namespace CompleteProject
 						{
 							//If is playing in a level, pause game and gives pause screen
 							pauseScreen.SetActive(!pauseScreen.activeSelf);
+							Time.timeScale = pauseScreen.activeSelf ? 0f : 1f;
 						}
 						else
 						{
@@ -108,6 +109,7 @@ namespace CompleteProject
 		public void ResumeGame()
 		{
 			pauseScreen.SetActive(false);
+			Time.timeScale = 1.0f;
 		}
 
 		//Go back to main menu canvas
@@ -115,6 +117,7 @@ namespace CompleteProject
 		{
 			// Clearing isStarted stops the GameManager timer from running behind the menu.
 			pauseScreen.SetActive(false);
+			Time.timeScale = 1.0f;
             allGameArrays.gameManager.isStarted = false;
             allGameArrays.uiManager.GameScreen.SetActive(false);
             allGameArrays.uiManager.GameScreenPanel.SetActive(false);
