@@ -82,7 +82,7 @@ public class Host
             {
                 args = parameters.Select(p => Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
             }
-            catch (FormatException)
+            catch (Exception)
             {
                 Console.WriteLine("Not a " + parameters[0].ParameterType.Name + ": " + arg);
                 return;

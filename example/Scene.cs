@@ -21,8 +21,8 @@ public static class Scene
         GameObject modeButtons = Obj("ModeButtonsObject", modeSetup);
         GameObject quickButtons = Obj("QuickButtonsObject", modeSetup, false);
         GameObject optionButtons = Obj("OptionButtonsObject", modeSetup, false);
-        GameObject challenge = Obj("ChallengeScreen", null, false);
-        GameObject tutorial = Obj("TutorialScreen", null, false);
+        GameObject challenge = AnimatedPanel("ChallengeScreen");
+        GameObject tutorial = AnimatedPanel("TutorialScreen");
         GameObject quality = AnimatedPanel("QualPanel");
         GameObject credits = AnimatedPanel("CredPanel");
         Add<SetCreditsText>(Label("CreditsText", credits).gameObject);
