@@ -16,11 +16,7 @@ namespace UnityEngine
         // As in Unity: false for null and for a destroyed object.
         public static implicit operator bool(Object obj) => obj is not null && !obj.destroyed;
 
-        public static void Destroy(Object obj)
-        {
-            if (obj is GameObject gameObject) gameObject.DestroyTree();
-            else if (obj is Component component) { component.destroyed = true; component.gameObject.components.Remove(component); }
-        }
+        public static void Destroy(GameObject obj) => obj.DestroyTree();
 
         // Copies the object with its components and children under parent, and wakes the copy at once.
         public static GameObject Instantiate(GameObject original, Transform parent)
