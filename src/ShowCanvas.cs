@@ -61,5 +61,9 @@ public class ShowCanvas : MonoBehaviour
                 disableAnim.StopAnim();
             }
         }
+        else if (isActive)
+        {
+            openPanel.gameObject.SetActive(false);
+        }
     }
 }

@@ -57,7 +57,7 @@ namespace UnityEngine
             foreach (Routine routine in routines.ToList())
             {
                 if (!routine.owner || !routine.owner.gameObject.activeInHierarchy) routines.Remove(routine);
-                else if (time + 1e-6 >= routine.resumeAt) Step(routine);
+                else if (routines.Contains(routine) && time + 1e-6 >= routine.resumeAt) Step(routine);
             }
             Input.keysDown.Clear();
         }
@@ -75,6 +75,8 @@ namespace UnityEngine
             routines.Add(routine);
             Step(routine);
         }
+
+        internal static void StopRoutines(MonoBehaviour owner) => routines.RemoveAll(routine => routine.owner == owner);
 
         static void Step(Routine routine)
         {

@@ -111,6 +111,7 @@ namespace UnityEngine
     public class MonoBehaviour : Component
     {
         public void StartCoroutine(IEnumerator routine) => EngineLoop.StartRoutine(this, routine);
+        public void StopAllCoroutines() => EngineLoop.StopRoutines(this);
     }
 
     // Enumerates its children, as in Unity.

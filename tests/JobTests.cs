@@ -149,10 +149,14 @@ public class JobTests
         Assert.Equal("Score: 12", Text("ScoreText"));
         Do("wait 0.1");
         Assert.Equal("Score: 11", Text("ScoreText"));
-        Do("click ScoreManager SetScore -5");
+        // A new count, a set or a reset replaces a count still running.
+        Do("click ScoreManager IncScore 10", "wait 0.2", "click ScoreManager IncScore 1", "wait 1.5");
+        Assert.Equal("Score: 22", Text("ScoreText"));
+        Do("click ScoreManager IncScore 3", "click ScoreManager SetScore -5", "wait 0.5");
         Assert.Equal("Score: 0", Text("ScoreText"));
-        Do("click ScoreManager SetScore 4", "click ScoreManager ResetScore");
+        Do("click ScoreManager SetScore 4", "click ScoreManager IncScore 3", "click ScoreManager ResetScore", "wait 0.5");
         Assert.Equal(0, host.game.scoreManager.GetScore());
+        Assert.Equal("Score: 0", Text("ScoreText"));
     }
 
     [Fact]
@@ -251,6 +255,10 @@ public class JobTests
         Assert.True(Obj("QualPanel").activeSelf);
         Do("wait 0.6");
         Assert.False(Obj("QualPanel").activeSelf);
+        Do("click MenuItemA TogglePanel");
+        Assert.True(Obj("SubMenu").activeSelf);
+        Do("click MenuItemA TogglePanel");
+        Assert.False(Obj("SubMenu").activeSelf);
     }
 
     [Fact]

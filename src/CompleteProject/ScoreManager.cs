@@ -45,6 +45,7 @@ namespace CompleteProject
 
         public void ResetScore()
         {
+            StopAllCoroutines();
             oldScore = 0;
             score = 0;
 
@@ -56,6 +57,7 @@ namespace CompleteProject
         /// </summary>
         public void SetScore(int scr)
         {
+            StopAllCoroutines();
             oldScore = score;
             score = scr;
             if (score < 0)
@@ -83,8 +85,8 @@ namespace CompleteProject
         {
             oldScore = score;
             score = score + increment;
-            // A new coroutine starts per call; overlapping ones can write the same text in turn,
-            // each stepping 0.1 s per point.
+            // A new count replaces one still running, stepping 0.1 s per point from the old score.
+            StopAllCoroutines();
             StartCoroutine(AnimateScoreFun());
         }
 
