@@ -95,22 +95,19 @@ namespace CompleteProject
             if (score > oldScore)
             {
                 // Counts up one point at a time: from 10 to 13 shows 10, 11, 12, 13, taking 0.4 s.
-                int oldS = score - oldScore;
-                for (int i = 0; i <= oldS; i++)
+                int points = score - oldScore;
+                for (int i = 0; i <= points; i++)
                 {
-                    int newScr = oldScore + i;
-                    allGameArrays.scoreObject.GetComponentInChildren<Text>().text = "Score: " + newScr.ToString();
+                    allGameArrays.scoreObject.GetComponentInChildren<Text>().text = "Score: " + (oldScore + i).ToString();
                     yield return new WaitForSeconds(0.1f);
                 }
             }
             else
             {
-                int oldS = score;
                 // Counts down to the new score, including both ends.
-                for (int i = oldScore; i >= oldS; i--)
+                for (int i = oldScore; i >= score; i--)
                 {
-                    int newScr = i;
-                    allGameArrays.scoreObject.GetComponentInChildren<Text>().text = "Score: " + newScr.ToString();
+                    allGameArrays.scoreObject.GetComponentInChildren<Text>().text = "Score: " + i.ToString();
                     yield return new WaitForSeconds(0.1f);
                 }
             }
