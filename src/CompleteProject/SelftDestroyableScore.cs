@@ -10,7 +10,7 @@ namespace CompleteProject
     public class SelftDestroyableScore : MonoBehaviour
     {
         public Text scrText;
-        bool funcCalled = false;
+        bool destroyPending = false;
         float tim;
         Animator anim;
         void Awake()
@@ -26,16 +26,15 @@ namespace CompleteProject
         // Update is called once per frame
         void Update()
         {
-            if (funcCalled)
+            if (destroyPending)
             {
                 tim += Time.deltaTime;
-                AnimatorStateInfo animSt = anim.GetCurrentAnimatorStateInfo(0);
                 // The object is removed 2 seconds after the length of the current animation state,
                 // timed from the trigger.
-                if (tim >= animSt.length + 2f)
+                if (tim >= anim.GetCurrentAnimatorStateInfo(0).length + 2f)
                 {
                     gameObject.SetActive(false);
-                    funcCalled = false;
+                    destroyPending = false;
                     Destroy(gameObject);
                 }
             }
@@ -43,27 +42,25 @@ namespace CompleteProject
 
         public void RiseUpPlay()
         {
-            bool isAc = gameObject.activeSelf;
             // Inactive objects do not run Update, so the trigger is only set when the object is
             // active and the timer can run.
-            if (anim && isAc)
+            if (anim && gameObject.activeSelf)
             {
                 anim.SetTrigger("Right");
 
                 tim = 0;
-                funcCalled = true;
+                destroyPending = true;
             }
         }
 
         public void DownPlay()
         {
-            bool isAc = gameObject.activeSelf;
-            if (anim && isAc)
+            if (anim && gameObject.activeSelf)
             {
                 anim.SetTrigger("Wrong");
 
                 tim = 0;
-                funcCalled = true;
+                destroyPending = true;
             }
         }
 
@@ -72,7 +69,7 @@ namespace CompleteProject
         /// </summary>
         public void ResetFun()
         {
-            funcCalled = false;
+            destroyPending = false;
         }
     }
 }
