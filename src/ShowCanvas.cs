@@ -20,24 +20,24 @@ public class ShowCanvas : MonoBehaviour
     {
         // Deactivating first makes it active again from scratch, so it reopens even if it was
         // already open.
-        openPanel.gameObject.SetActive(false);
-        openPanel.gameObject.SetActive(true);
+        openPanel.SetActive(false);
+        openPanel.SetActive(true);
     }
 
     //Close the panel
     public void ClosePanel()
     {
-        openPanel.gameObject.SetActive(false);
+        openPanel.SetActive(false);
     }
 
     //Toggle the panel
     public void TogglePanel()
     {
-        bool isActive = openPanel.gameObject.activeSelf;
-        Animator anim = openPanel.gameObject.GetComponent<Animator>();
+        bool isActive = openPanel.activeSelf;
+        Animator anim = openPanel.GetComponent<Animator>();
         if (!isActive)
         {
-            openPanel.gameObject.SetActive(!isActive);
+            openPanel.SetActive(!isActive);
         }
         if (anim)
         {
@@ -49,7 +49,7 @@ public class ShowCanvas : MonoBehaviour
                 {
                     speed = 1;
                 }
-                anim.speed = 1f*speed;
+                anim.speed = speed;
                 anim.SetBool("reverse", false);
                 anim.Play(0);
             }
@@ -57,13 +57,12 @@ public class ShowCanvas : MonoBehaviour
             {
                 // Closing with an Animator goes through DisableOnEndAnim, which must be on the
                 // panel or this throws.
-                DisableOnEndAnim disableAnim = openPanel.gameObject.GetComponent<DisableOnEndAnim>();
-                disableAnim.StopAnim();
+                openPanel.GetComponent<DisableOnEndAnim>().StopAnim();
             }
         }
         else if (isActive)
         {
-            openPanel.gameObject.SetActive(false);
+            openPanel.SetActive(false);
         }
     }
 }

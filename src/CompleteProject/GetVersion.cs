@@ -11,7 +11,7 @@ namespace CompleteProject
         // Start is called before the first frame update
         void Start()
         {
-            GetComponent<Text>().text = "v"+Application.version.ToString();
+            GetComponent<Text>().text = "v"+Application.version;
         }
     }
 }
